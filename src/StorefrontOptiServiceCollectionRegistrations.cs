@@ -1,3 +1,5 @@
+using Prinerio.Storefront.Connector.Bootstrapper;
+using Prinerio.Storefront.Connector.Common.Migration;
 using Prinerio.Storefront.Connector.Common.Staging;
 using Prinerio.Storefront.Connector.Opti.Catalog;
 using Prinerio.Storefront.Connector.Opti.Features;
@@ -25,6 +27,10 @@ namespace Prinerio.Storefront.Connector.Opti
 
             services.AddSingleton<ILogMessageBuilder, LogMessageBuilder>();
             services.AddSingleton<IStagingMigrationService, StagingMigrationService>();
+
+            services.AddSingleton<IKeyValueStorage, KeyValueStorage>();
+            services.AddTransient<IMigrationEngine, MigrationEngine>();
+            services.AddSingleton<IProjectDependencyRegistration, ProjectDependencyRegistration>();
         }
     }
 }

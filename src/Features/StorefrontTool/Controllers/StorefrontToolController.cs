@@ -27,6 +27,8 @@ namespace Prinerio.Storefront.Connector.Opti.Features.StorefrontTool.Controllers
             // A tab passed in the query string wins over the default, which is the first
             // registered tool's tab.
             viewModel.Tab = model.Tab ?? viewModel.Tab;
+            viewModel.Message = model.Message;
+            viewModel.Error = model.Error;
             
             return View("~/Features/StorefrontTool/Views/Index.cshtml", viewModel);
         }

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using System.Globalization;
+using EPiServer.Core;
+using Prinerio.Storefront.Connector.Common.Catalog;
+
+namespace Prinerio.Storefront.Connector.Opti.Catalog
+{
+    /// <summary>
+    /// Maps incoming Integer or Number values onto properties whose storage type is Number; text
+    /// is read in the invariant culture, and a value outside the int range throws an
+    /// OverflowException.
+    /// </summary>
+    public class IntegerPropertyValueConverter : IPropertyValueConverter
+    {
+        private static readonly HashSet<PropertyType> ValidPropertyTypes = new HashSet<PropertyType> { PropertyType.Integer, PropertyType.Number };
+        public bool CanConvert(PropertyType propertyType, object value, PropertyData epiProperty)
+        {
+            return ValidPropertyTypes.Contains(propertyType) && epiProperty.Type == PropertyDataType.Number;
+        }
+
+        public object Convert(PropertyType propertyType, object value, PropertyData epiProperty)
+        {
+            return System.Convert.ToInt32(value, CultureInfo.InvariantCulture);
+        }
+    }
+}

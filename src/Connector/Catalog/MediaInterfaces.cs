@@ -1,0 +1,21 @@
+using System.IO;
+
+namespace Prinerio.Storefront.Connector.Catalog
+{
+    /// <summary>
+    /// Fetches the file at an address.
+    /// </summary>
+    public interface IMediaDownloader
+    {
+        bool CanDownload(string url);
+        Stream Download(string url);
+    }
+
+    /// <summary>
+    /// Imported media content that knows the identity it was imported under.
+    /// </summary>
+    public interface IMediaItem
+    {
+        string Identifier { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Prinerio.Storefront.Connector.Common
+{
+    /// <summary>
+    /// Gives a stable identity for a piece of content from the values that name it.
+    /// </summary>
+    public interface IContentIdentifierHasher
+    {
+        string Hash(string code, string address);
+    }
+}

@@ -1,0 +1,8 @@
+namespace Prinerio.Storefront.Connector.Common.Settings
+{
+    public interface IDatabaseStagingSettings
+    {
+        string ConnectionString { get; }
+        int? CommandTimeout { get; }
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using Prinerio.Storefront.Connector.Bootstrapper;
+using Prinerio.Storefront.Connector.Diagnostics;
+using Prinerio.Storefront.Connector.Licensing;
+using StructureMap;
+
+namespace Prinerio.Storefront.Connector
+{
+    /// <summary>
+    /// Initializes the storefront's container and runs import modules in it.
+    /// </summary>
+    public static class StorefrontRunner
+    {
+        private static readonly ConditionalWeakTable<IContainer, object> InitializedContainers = new ConditionalWeakTable<IContainer, object>();
+
+        /// <summary>
+        /// False when the host runs on .NET (Core) rather than .NET Framework.
+        /// </summary>
+        public static bool UseNetFramework { get; set; } = true;
+
+        public static bool IsInitialized(IContainer container)
+        {
+            return container != null && InitializedContainers.TryGetValue(container, out _);
+        }
+
+        /// <summary>
+        /// Lets every project registration add its services to the global container.
+        /// </summary>
+        public static void Initialize(IStorefrontBootstrapper bootstrapper, IContainer container)
+        {
+            if (bootstrapper == null)
+            {
+                throw new ArgumentNullException(nameof(bootstrapper));
+            }
+
+            var registrations = container.GetAllInstances<IProjectDependencyRegistration>();
+            container.Configure(configuration =>
+            {
+                foreach (var registration in registrations)
+                {
+                    registration.RegisterDependenciesInGlobalContainer(configuration);
+                }
+            });
+
+            InitializedContainers.AddOrUpdate(container, bootstrapper);
+        }
+
+        public static IEnumerable<IProfilingItem> Run(IContainer container, string moduleName, Action<IProfilingItem> heartbeat, ISiteProvider siteProvider, object options)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}
