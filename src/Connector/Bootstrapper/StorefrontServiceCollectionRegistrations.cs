@@ -1,5 +1,6 @@
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.DependencyInjection.Extensions;
 using Prinerio.Storefront.Connector.Catalog;
 using Prinerio.Storefront.Connector.Common;
 using Prinerio.Storefront.Connector.Common.Catalog;
@@ -23,7 +24,8 @@ namespace Prinerio.Storefront.Connector.Bootstrapper
             services.AddSingleton<ILanguageInformation>(x => x.GetRequiredService<StorefrontSettings>());
 
             services.AddSingleton<IStorefrontLoggerFactory, StorefrontLoggerFactory>();
-            services.AddSingleton<IConnectionFactory, SqlConnectionFactory>();
+            // A host that registered its own connection factory first keeps it.
+            services.TryAddSingleton<IConnectionFactory, SqlConnectionFactory>();
 
             services.AddSingleton<CodeResolver>();
             services.AddSingleton<ICatalogCodeResolver>(x => x.GetRequiredService<CodeResolver>());
