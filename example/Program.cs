@@ -8,6 +8,7 @@ using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.DependencyInjection;
 using Prinerio.Storefront.Connector.Common;
 using Prinerio.Storefront.Connector.Common.Migration;
+using Prinerio.Storefront.Connector.Licensing;
 using Prinerio.Storefront.Connector.Opti;
 using Prinerio.Storefront.Example;
 using Prinerio.Storefront.Hosting;
@@ -19,12 +20,28 @@ BasicConfigurator.Configure(log4net.LogManager.GetRepository(typeof(StorefrontIn
 builder.Services.AddOptimizelyStandIn();
 builder.Services.AddCmsSignInStandIn();
 builder.Services.AddSingleton<IConnectionFactory, SqliteConnectionFactory>();
+builder.Services.AddSingleton<ILicenseService, RefusingLicenseService>();
 builder.Services.AddTransient<IMigration, CreateStagingTablesMigration>();
 builder.Services.AddControllersWithViews().AddApplicationPart(typeof(StorefrontInit).Assembly);
 builder.Services.AddPrinerioStorefront(new ExampleBootstrapper());
 
 var app = builder.Build();
 ServiceLocator.SetServiceProvider(app.Services);
+
+// "job <module>" runs one scheduled job once, as the host's scheduler would, instead of serving.
+if (args.Length > 0 && args[0] == "job")
+{
+    try
+    {
+        System.Console.WriteLine(new ExampleImportJob(args.Length > 1 ? args[1] : string.Empty).Execute());
+        return 0;
+    }
+    catch (System.Exception e)
+    {
+        System.Console.Error.WriteLine(e.Message);
+        return 1;
+    }
+}
 
 app.UseAuthentication();
 app.UseAuthorization();
@@ -39,6 +56,7 @@ app.MapGet("/", () =>
 });
 
 app.Run();
+return 0;
 
 public partial class Program
 {

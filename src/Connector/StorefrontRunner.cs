@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using Prinerio.Storefront.Connector.Bootstrapper;
 using Prinerio.Storefront.Connector.Diagnostics;
@@ -47,9 +48,51 @@ namespace Prinerio.Storefront.Connector
             InitializedContainers.AddOrUpdate(container, bootstrapper);
         }
 
-        public static IEnumerable<IProfilingItem> Run(IContainer container, string moduleName, Action<IProfilingItem> heartbeat, ISiteProvider siteProvider, object options)
+        /// <summary>
+        /// Checks the licence for the site's hosts, then runs the named module in a container
+        /// configured by every project registration (and configureModuleContainer, when given),
+        /// under one root profiling item.
+        /// </summary>
+        public static IEnumerable<IProfilingItem> Run(IContainer container, string moduleName, Action<IProfilingItem> heartbeat, ISiteProvider siteProvider, Action<ConfigurationExpression> configureModuleContainer)
         {
-            throw new NotImplementedException();
+            var hostnames = siteProvider.GetAllHostnames();
+            if (!container.GetInstance<ILicenseService>().IsLicensed(hostnames))
+            {
+                throw new LicenseException($"The licence does not cover the hosts: {string.Join(", ", hostnames)}");
+            }
+
+            var module = container.GetAllInstances<IStorefrontModule>().FirstOrDefault(x => x.Name == moduleName)
+                ?? throw new ArgumentException($"No module named {moduleName} is registered.", nameof(moduleName));
+
+            var rootItem = new ProfilingItem(moduleName, heartbeat);
+            using (var moduleContainer = container.CreateChildContainer())
+            {
+                moduleContainer.Configure(configuration =>
+                {
+                    foreach (var registration in container.GetAllInstances<IProjectDependencyRegistration>())
+                    {
+                        registration.RegisterDependenciesInModuleContainer(new RegistrationContext(configuration));
+                    }
+
+                    configureModuleContainer?.Invoke(configuration);
+                });
+
+                try
+                {
+                    heartbeat?.Invoke(rootItem);
+                    rootItem.Monitor(() =>
+                    {
+                        module.Run(moduleContainer, rootItem);
+                        return true;
+                    });
+                }
+                finally
+                {
+                    heartbeat?.Invoke(null);
+                }
+            }
+
+            return new[] { rootItem };
         }
     }
 }

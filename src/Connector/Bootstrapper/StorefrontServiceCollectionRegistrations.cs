@@ -5,6 +5,7 @@ using Prinerio.Storefront.Connector.Catalog;
 using Prinerio.Storefront.Connector.Common;
 using Prinerio.Storefront.Connector.Common.Catalog;
 using Prinerio.Storefront.Connector.Common.Settings;
+using Prinerio.Storefront.Connector.Diagnostics;
 using Prinerio.Storefront.Connector.Logging;
 using Prinerio.Storefront.Connector.Settings;
 
@@ -32,6 +33,9 @@ namespace Prinerio.Storefront.Connector.Bootstrapper
             services.AddSingleton<ICategoryCodeResolver>(x => x.GetRequiredService<CodeResolver>());
             services.AddSingleton<IVariationCodeResolver>(x => x.GetRequiredService<CodeResolver>());
             services.AddSingleton<IVariationNameFormatter, VariationNameFormatter>();
+
+            services.AddSingleton<IStatusRendererFactory, StatusRendererFactory>();
+            services.AddSingleton<IReportRenderer, ReportRenderer>();
         }
     }
 }

@@ -1,0 +1,11 @@
+using System;
+
+namespace Prinerio.Storefront.Connector.Licensing
+{
+    public class LicenseException : Exception
+    {
+        public LicenseException(string message) : base(message)
+        {
+        }
+    }
+}
