@@ -38,6 +38,7 @@ namespace Prinerio.Storefront.Hosting
     {
         private static readonly Regex Guard = new Regex(@"^\s*IF OBJECT_ID\(N'\[\w+\]\.\[(\w+)\]', N'U'\) IS NOT NULL\s*BEGIN(.*)END\s*$", RegexOptions.Singleline);
         private static readonly Regex Top = new Regex(@"\bTOP \((@\w+)\)");
+        private static readonly Regex NextSelect = new Regex(@"(?<=\S)(\s*\n\s*)(?=SELECT\b)");
         private static readonly Regex Schema = new Regex(@"^\s*(CREATE|DROP) SCHEMA \[\w+\]\s*$", RegexOptions.Multiline);
 
         public override string CommandText
@@ -61,7 +62,8 @@ namespace Prinerio.Storefront.Hosting
                 sql = Top.Replace(sql, string.Empty) + " LIMIT " + top.Groups[1].Value;
             }
 
-            sql = Schema.Replace(sql, string.Empty)
+            // T-SQL needs no separator between statements; SQLite does.
+            sql = NextSelect.Replace(Schema.Replace(sql, string.Empty), ";$1")
                 .Replace("[storefront].", string.Empty)
                 .Replace("INT IDENTITY(1,1) NOT NULL PRIMARY KEY", "INTEGER PRIMARY KEY AUTOINCREMENT")
                 .Replace("NVARCHAR(MAX)", "TEXT");
