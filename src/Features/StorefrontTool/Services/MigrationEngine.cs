@@ -35,13 +35,17 @@ namespace Prinerio.Storefront.Connector.Opti.Features.StorefrontTool.Services
                 .Select(x => JsonConvert.DeserializeObject<MigrationInfo>(x.Value))
                 .ToDictionary(x => x.Id);
 
-            var inCode = _migrations.Select(migration => new MigrationInfo
+            var inCode = _migrations.Select(migration =>
             {
-                Id = migration.Id,
-                Order = migration.Order,
-                DisplayName = migration.DisplayName,
-                DateUtc = recorded.TryGetValue(migration.Id, out var info) ? info.DateUtc : null,
-                Migrated = recorded.ContainsKey(migration.Id)
+                recorded.TryGetValue(migration.Id, out var info);
+                return new MigrationInfo
+                {
+                    Id = migration.Id,
+                    Order = migration.Order,
+                    DisplayName = migration.DisplayName,
+                    DateUtc = info?.DateUtc,
+                    Migrated = info != null
+                };
             }).ToList();
 
             var missingFromCode = recorded.Values
