@@ -19,7 +19,6 @@ namespace EPiServer
     {
         T GetDefault<T>(ContentReference parentLink, CultureInfo language) where T : IContentData;
         ContentReference Save(IContent content, SaveAction action, AccessLevel access);
-        void Delete(ContentReference contentLink, bool forceDelete, AccessLevel access);
     }
 
     /// <summary>
@@ -69,19 +68,6 @@ namespace EPiServer
 
                 _items[content.ContentLink] = (IContent)((ContentData)content).CreateWritableClone();
                 return content.ContentLink;
-            }
-        }
-
-        public void Delete(ContentReference contentLink, bool forceDelete, AccessLevel access)
-        {
-            lock (_items)
-            {
-                foreach (var child in _items.Values.Where(x => contentLink.Equals(x.ParentLink)).ToList())
-                {
-                    Delete(child.ContentLink, forceDelete, access);
-                }
-
-                _items.Remove(contentLink);
             }
         }
     }

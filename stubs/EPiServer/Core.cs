@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 using System.Reflection;
 
 namespace EPiServer.Core
@@ -10,7 +9,6 @@ namespace EPiServer.Core
     public class ContentReference : IEquatable<ContentReference>
     {
         public static readonly ContentReference EmptyReference = new ContentReference(0);
-        public static readonly ContentReference GlobalAssetsRoot = new ContentReference(2);
 
         public ContentReference(int id)
         {
@@ -81,8 +79,6 @@ namespace EPiServer.Core
             }
         }
 
-        public Type PropertyValueType => _info.PropertyType;
-
         public object Value
         {
             get => _info.GetValue(_owner);
@@ -141,19 +137,8 @@ namespace EPiServer.Core
     {
     }
 
-    public class Blob
-    {
-        public Blob(byte[] bytes)
-        {
-            Bytes = bytes;
-        }
-
-        public byte[] Bytes { get; }
-    }
-
     public class MediaData : ContentBase
     {
-        public Blob BinaryData { get; set; }
     }
 
     public interface ILanguageSelector

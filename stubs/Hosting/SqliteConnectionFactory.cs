@@ -1,6 +1,5 @@
 // Stand-in for SQL Server: opens SQLite and translates, at command time, the T-SQL that the add-on sends.
 using System.Data;
-using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using Microsoft.Data.Sqlite;

@@ -1,5 +1,3 @@
-using EPiServer.Core;
-
 namespace Prinerio.Storefront.Connector.Catalog
 {
     /// <summary>
@@ -7,7 +5,5 @@ namespace Prinerio.Storefront.Connector.Catalog
     /// </summary>
     public interface IMediaStorage
     {
-        TMedia GetExistingOrNull<TMedia>(string identifier) where TMedia : MediaData, IMediaItem;
-        ContentReference Save(MediaData media, ContentReference folder);
     }
 }

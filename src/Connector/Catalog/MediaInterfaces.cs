@@ -1,5 +1,3 @@
-using System.IO;
-
 namespace Prinerio.Storefront.Connector.Catalog
 {
     /// <summary>
@@ -7,8 +5,6 @@ namespace Prinerio.Storefront.Connector.Catalog
     /// </summary>
     public interface IMediaDownloader
     {
-        bool CanDownload(string url);
-        Stream Download(string url);
     }
 
     /// <summary>
@@ -16,6 +12,5 @@ namespace Prinerio.Storefront.Connector.Catalog
     /// </summary>
     public interface IMediaItem
     {
-        string Identifier { get; set; }
     }
 }

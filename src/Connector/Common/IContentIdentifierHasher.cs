@@ -5,6 +5,5 @@ namespace Prinerio.Storefront.Connector.Common
     /// </summary>
     public interface IContentIdentifierHasher
     {
-        string Hash(string code, string address);
     }
 }

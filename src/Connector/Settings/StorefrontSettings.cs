@@ -14,7 +14,6 @@ namespace Prinerio.Storefront.Connector.Settings
         public string StoreId { get; set; }
         public string DefaultLanguage { get; set; }
         public List<string> Languages { get; set; } = new List<string>();
-        public string MediaLanguage => DefaultLanguage;
 
         IReadOnlyCollection<string> ILanguageInformation.Languages => Languages;
     }
