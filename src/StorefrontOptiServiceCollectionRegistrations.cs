@@ -1,4 +1,5 @@
 using Prinerio.Storefront.Connector.Bootstrapper;
+using Prinerio.Storefront.Connector.Catalog;
 using Prinerio.Storefront.Connector.Common.Migration;
 using Prinerio.Storefront.Connector.Common.Staging;
 using Prinerio.Storefront.Connector.Opti.Catalog;
@@ -26,6 +27,7 @@ namespace Prinerio.Storefront.Connector.Opti
             services.AddSingleton<IStagingVisualizerFactory, StagingVisualizerFactory>();
 
             services.AddSingleton<ILogMessageBuilder, LogMessageBuilder>();
+            services.AddSingleton<IMediaStorage, MediaStorage>();
             services.AddSingleton<IStagingMigrationService, StagingMigrationService>();
 
             services.AddSingleton<IKeyValueStorage, KeyValueStorage>();

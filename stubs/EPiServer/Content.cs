@@ -13,6 +13,7 @@ namespace EPiServer
     {
         T Get<T>(ContentReference contentLink);
         IEnumerable<T> GetChildren<T>(ContentReference contentLink, CultureInfo language);
+        bool TryGet<T>(Guid contentGuid, CultureInfo language, out T content);
     }
 
     public interface IContentRepository : IContentLoader
@@ -50,6 +51,15 @@ namespace EPiServer
             }
         }
 
+        public bool TryGet<T>(Guid contentGuid, CultureInfo language, out T content)
+        {
+            lock (_items)
+            {
+                content = _items.Values.Where(x => x.ContentGuid == contentGuid).OfType<T>().FirstOrDefault();
+                return content != null;
+            }
+        }
+
         public T GetDefault<T>(ContentReference parentLink, CultureInfo language) where T : IContentData
         {
             var content = Activator.CreateInstance<T>();
@@ -64,6 +74,11 @@ namespace EPiServer
                 if (ContentReference.IsNullOrEmpty(content.ContentLink))
                 {
                     content.ContentLink = new ContentReference(++_lastId);
+                }
+
+                if (content.ContentGuid == Guid.Empty)
+                {
+                    content.ContentGuid = Guid.NewGuid();
                 }
 
                 _items[content.ContentLink] = (IContent)((ContentData)content).CreateWritableClone();

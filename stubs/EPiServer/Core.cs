@@ -1,14 +1,17 @@
-// Stand-in for the Optimizely CMS API (EPiServer.Core): content references, content with properties, folders, media.
+// Stand-in for the Optimizely CMS API (EPiServer.Core, EPiServer.Framework.Blobs): content references, content with properties, folders, media and their binary data.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Reflection;
+using EPiServer.Framework.Blobs;
 
 namespace EPiServer.Core
 {
     public class ContentReference : IEquatable<ContentReference>
     {
         public static readonly ContentReference EmptyReference = new ContentReference(0);
+        public static readonly ContentReference GlobalAssetsRoot = new ContentReference(2);
 
         public ContentReference(int id)
         {
@@ -37,6 +40,7 @@ namespace EPiServer.Core
     {
         ContentReference ContentLink { get; set; }
         ContentReference ParentLink { get; set; }
+        Guid ContentGuid { get; set; }
         string Name { get; set; }
     }
 
@@ -130,6 +134,7 @@ namespace EPiServer.Core
     {
         public ContentReference ContentLink { get; set; } = ContentReference.EmptyReference;
         public ContentReference ParentLink { get; set; }
+        public Guid ContentGuid { get; set; }
         public string Name { get; set; }
     }
 
@@ -139,6 +144,8 @@ namespace EPiServer.Core
 
     public class MediaData : ContentBase
     {
+        public Blob BinaryData { get; set; }
+        public Uri BinaryDataContainer => new Uri($"blob://default/{ContentGuid:N}/");
     }
 
     public interface ILanguageSelector
@@ -159,5 +166,35 @@ namespace EPiServer.Core
 
             public CultureInfo Language { get; }
         }
+    }
+}
+
+namespace EPiServer.Framework.Blobs
+{
+    /// <summary>
+    /// Binary data kept in memory.
+    /// </summary>
+    public class Blob
+    {
+        private byte[] _bytes = Array.Empty<byte>();
+
+        public void Write(Stream data)
+        {
+            var copy = new MemoryStream();
+            data.CopyTo(copy);
+            _bytes = copy.ToArray();
+        }
+
+        public Stream OpenRead() => new MemoryStream(_bytes, false);
+    }
+
+    public interface IBlobFactory
+    {
+        Blob CreateBlob(Uri id, string extension);
+    }
+
+    public class InMemoryBlobFactory : IBlobFactory
+    {
+        public Blob CreateBlob(Uri id, string extension) => new Blob();
     }
 }

@@ -55,6 +55,7 @@ namespace EPiServer.ServiceLocation
             services.AddSingleton<IRelationRepository, InMemoryRelationRepository>();
             services.AddSingleton<ReferenceConverter>();
             services.AddSingleton<Core.LanguageSelectorFactory>();
+            services.AddSingleton<Framework.Blobs.IBlobFactory, Framework.Blobs.InMemoryBlobFactory>();
             services.AddSingleton<DynamicDataStoreFactory>();
             services.AddSingleton<ISiteDefinitionRepository, ConfigurationSiteDefinitionRepository>();
             return services;

@@ -21,7 +21,7 @@ using Xunit;
 
 namespace Prinerio.Storefront.Connector.Opti.Tests
 {
-    public class CatalogPipelineTests
+    public partial class CatalogPipelineTests
     {
         public class Store : IStoreDto
         {

@@ -33,6 +33,8 @@ namespace Prinerio.Storefront.Connector.Bootstrapper
             services.AddSingleton<ICategoryCodeResolver>(x => x.GetRequiredService<CodeResolver>());
             services.AddSingleton<IVariationCodeResolver>(x => x.GetRequiredService<CodeResolver>());
             services.AddSingleton<IVariationNameFormatter, VariationNameFormatter>();
+            services.AddSingleton<IContentIdentifierHasher, ContentIdentifierHasher>();
+            services.AddSingleton<IMediaDownloader, HttpMediaDownloader>();
 
             services.AddSingleton<IStatusRendererFactory, StatusRendererFactory>();
             services.AddSingleton<IReportRenderer, ReportRenderer>();

@@ -1,3 +1,5 @@
+using System.IO;
+
 namespace Prinerio.Storefront.Connector.Catalog
 {
     /// <summary>
@@ -5,10 +7,16 @@ namespace Prinerio.Storefront.Connector.Catalog
     /// </summary>
     public interface IMediaDownloader
     {
+        bool CanDownload(string url);
+
+        /// <summary>
+        /// The caller disposes the stream.
+        /// </summary>
+        Stream Download(string url);
     }
 
     /// <summary>
-    /// Imported media content that knows the identity it was imported under.
+    /// Media content that the import creates; its ContentGuid is the identity it was imported under.
     /// </summary>
     public interface IMediaItem
     {

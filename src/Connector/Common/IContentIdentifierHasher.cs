@@ -1,3 +1,5 @@
+using System;
+
 namespace Prinerio.Storefront.Connector.Common
 {
     /// <summary>
@@ -5,5 +7,6 @@ namespace Prinerio.Storefront.Connector.Common
     /// </summary>
     public interface IContentIdentifierHasher
     {
+        Guid Hash(params string[] values);
     }
 }
