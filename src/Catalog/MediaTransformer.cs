@@ -55,14 +55,13 @@ namespace Prinerio.Storefront.Connector.Opti.Catalog
                 throw new ArgumentNullException(nameof(items));
             }
 
-            var languageSelector = _languageSelectorFactory.Create(context.Language);
-            var folders = _mediaHierarchyService.GetCategoryToContentFolderMapping(languageSelector);
-            var fallback = _mediaHierarchyService.GetContentFolderFallback(languageSelector);
+            var contentFolderOfCategory = _mediaHierarchyService.GetContentFolderOfCategory(_languageSelectorFactory.Create(context.Language));
+            var language = CultureInfo.GetCultureInfo(_pipelineSettings.DefaultLanguage);
 
             foreach (var item in items)
             {
-                var folder = folders.TryGetValue(GetCategoryReference(item.Target), out var categoryFolder) ? categoryFolder : fallback;
-                yield return profilingItem.MonitorStep(() => new TransformedItem<TransformedItem<TEntryMediaDto, TEntry>, TMedia>(item, TransformItem(item, folder)));
+                var folder = contentFolderOfCategory(GetCategoryReference(item.Target));
+                yield return profilingItem.MonitorStep(() => new TransformedItem<TransformedItem<TEntryMediaDto, TEntry>, TMedia>(item, TransformItem(item, folder, language)));
             }
         }
 
@@ -70,12 +69,11 @@ namespace Prinerio.Storefront.Connector.Opti.Catalog
         /// Reuses the media of the same identity, or creates it in the folder, and gives it the
         /// downloaded file.
         /// </summary>
-        private TMedia TransformItem(TransformedItem<TEntryMediaDto, TEntry> item, ContentReference folder)
+        private TMedia TransformItem(TransformedItem<TEntryMediaDto, TEntry> item, ContentReference folder, CultureInfo language)
         {
             var url = item.Source.Url;
             var downloader = _mediaDownloaders.FirstOrDefault(x => x.CanDownload(url)) ?? throw new NotSupportedException($"No media downloader takes \"{url}\"");
             var identifier = _contentIdentifierHasher.Hash(ResolveCode(item.Target), url);
-            var language = CultureInfo.GetCultureInfo(_pipelineSettings.DefaultLanguage);
 
             var media = (TMedia)_mediaStorage.GetExistingOrNull<TMedia>(identifier, language)?.CreateWritableClone();
             if (media == null)

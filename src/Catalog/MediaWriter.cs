@@ -46,16 +46,14 @@ namespace Prinerio.Storefront.Connector.Opti.Catalog
                 throw new ArgumentNullException(nameof(transformedItems));
             }
 
-            var languageSelector = _languageSelectorFactory.Create(context.Language);
-            var folders = _mediaHierarchyService.GetCategoryToContentFolderMapping(languageSelector);
-            var fallback = _mediaHierarchyService.GetContentFolderFallback(languageSelector);
+            var contentFolderOfCategory = _mediaHierarchyService.GetContentFolderOfCategory(_languageSelectorFactory.Create(context.Language));
 
             foreach (var transformedItem in transformedItems)
             {
                 var entry = transformedItem.Source.Target;
                 profilingItem.MonitorStep(() =>
                 {
-                    _mediaStorage.Save(transformedItem.Target, folders.TryGetValue(GetCategoryReference(entry), out var folder) ? folder : fallback);
+                    _mediaStorage.Save(transformedItem.Target, contentFolderOfCategory(GetCategoryReference(entry)));
                     _log.Info(_logMessageBuilder.Save(entry));
                 });
 
