@@ -24,7 +24,7 @@ namespace Prinerio.Storefront.Connector.Opti.Tests
             using var host = new ExampleHost();
             var client = host.CreateClient();
             Assert.Empty(DocumentIds(await client.GetStringAsync("/StorefrontVisualizer/Index")));
-            Assert.Equal(HttpStatusCode.InternalServerError, (await client.GetAsync("/StorefrontVisualizer/Document?id=1")).StatusCode);
+            Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync("/StorefrontVisualizer/Document?id=1")).StatusCode);
 
             await client.PostAsync("/StorefrontTool", new FormUrlEncodedContent(new Dictionary<string, string> { ["id"] = "DE35FFB4-8ED5-4235-B0DF-0A06F512087A", ["customData"] = "6E0B7F3C-2B0E-4F57-9C57-6A1D1C0A5A10" }));
             for (var i = 1; i <= 16; i++)
@@ -50,6 +50,12 @@ namespace Prinerio.Storefront.Connector.Opti.Tests
             Assert.Equal(new[] { "15", "13", "11" }, DocumentIds(await Search(client, "2", "", 3)));
             Assert.Equal(new[] { "12" }, DocumentIds(await Search(client, "", "\"n\":12", 10)));
             Assert.Equal(new[] { "16", "15", "14", "13", "12", "11", "10", "1" }, DocumentIds(await Search(client, "", "doc-1", 10)));
+
+            host.Sql("INSERT INTO [storefront].[StagingDocuments] ([Key], [Type], [Group], [Set], [CreatedUtc], [Data]) VALUES ('empty', 1, 'g', 3, '2024-01-01', ''), ('text', 1, 'g', 3, '2024-01-01', 'not json')");
+            foreach (var id in new[] { 17, 18, 99 })
+            {
+                Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync($"/StorefrontVisualizer/Document?id={id}")).StatusCode);
+            }
         }
     }
 }

@@ -45,13 +45,27 @@ namespace Prinerio.Storefront.Connector.Opti.Features.StorefrontVisualizer.Contr
         public ActionResult Document(int id)
         {
             var documentViewModel = _stagingVisualizerFactory.DocumentSummary(id);
-            // Data is parsed and re-serialized only to indent it; a Data value that is not valid
-            // JSON makes this throw, and a null document from the factory throws on the Data
-            // access.
+            // Data is parsed and re-serialized only to indent it; a missing document, or a Data
+            // value that is empty or not valid JSON, gives the not-found page.
+            if (documentViewModel == null || string.IsNullOrWhiteSpace(documentViewModel.Data))
+            {
+                return NotFound();
+            }
+
+            JToken json;
+            try
+            {
+                json = JsonConvert.DeserializeObject<JToken>(documentViewModel.Data);
+            }
+            catch (JsonException)
+            {
+                return NotFound();
+            }
+
             var documentWrapper = new DocumentWrapperViewModel
             {
                 DocumentViewModel = documentViewModel,
-                Json = JsonConvert.DeserializeObject<JToken>(documentViewModel.Data).ToString(Formatting.Indented)
+                Json = json.ToString(Formatting.Indented)
             };
 
             return View("~/Features/StorefrontVisualizer/Views/Document.cshtml", documentWrapper);

@@ -240,9 +240,13 @@ END",
                         },
                         commandTimeout: _databaseStagingSettings.CommandTimeout);
 
-                // Single throws when no document has this id, and also when the table is missing,
-                // because the first result set then does not exist.
-                var result = grid.Read<DocumentViewModel>().Single();
+                // Null when no document has this id. On SQL Server a missing table still throws
+                // here, because the first result set then does not exist.
+                var result = grid.Read<DocumentViewModel>().SingleOrDefault();
+                if (result == null)
+                {
+                    return null;
+                }
 
                 // Results must be read in query order: the document first, then its processes.
                 result.ProcessedBy = grid.Read<string>().ToArray();
