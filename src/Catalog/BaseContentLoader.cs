@@ -23,9 +23,9 @@ namespace Prinerio.Storefront.Connector.Opti.Catalog
 
 		protected IEnumerable<T> GetChildren(ContentReference parentLink, ILanguageSelector languageSelector, SortOrder sortOrder)
 		{
-			var categories = _contentLoader.GetChildren<T>(parentLink, languageSelector.Language);
+			var children = _contentLoader.GetChildren<T>(parentLink, languageSelector.Language);
 
-			foreach (var child in categories)
+			foreach (var child in children)
 			{
 				// With the default sort order each parent is yielded before its descendants.
 				if (sortOrder == default(SortOrder))
@@ -33,11 +33,9 @@ namespace Prinerio.Storefront.Connector.Opti.Catalog
 					yield return child;
 				}
 
-				var children = GetChildren(child.ContentLink, languageSelector, sortOrder);
-
-				foreach (var x in children)
+				foreach (var descendant in GetChildren(child.ContentLink, languageSelector, sortOrder))
 				{
-					yield return x;
+					yield return descendant;
 				}
 
 				// With ChildrenBeforeParent each parent is yielded after all its descendants.

@@ -31,9 +31,9 @@ namespace Prinerio.Storefront.Connector.Opti.Catalog
                 // through.
                 yield return profilingItem.MonitorStep(() =>
                 {
-                    ((CatalogContent)transformedItem.Target).DefaultCurrency = "SEK";
-                    ((CatalogContent)transformedItem.Target).DefaultLanguage = _languageInformation.DefaultLanguage;
-                    ((CatalogContent)transformedItem.Target).WeightBase = "kgs";
+                    transformedItem.Target.DefaultCurrency = "SEK";
+                    transformedItem.Target.DefaultLanguage = _languageInformation.DefaultLanguage;
+                    transformedItem.Target.WeightBase = "kgs";
                     
                     // Runs after the default language is set, but does not check that the default
                     // is among the configured languages.

@@ -57,8 +57,7 @@ namespace Prinerio.Storefront.Connector.Opti.Catalog
 
 						// The name is built from both the variation and its parent product. The
 						// default language is used regardless of which language is being imported.
-						var episerverVariationName = _variationNameFormatter.FormatVariationName<IVariationDto, TProductDto>(variationDto, item.Source, _languageInformation.DefaultLanguage);
-						variationEntity.DisplayName = episerverVariationName;
+						variationEntity.DisplayName = _variationNameFormatter.FormatVariationName<IVariationDto, TProductDto>(variationDto, item.Source, _languageInformation.DefaultLanguage);
 					}
 
 					return item;

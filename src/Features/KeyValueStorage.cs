@@ -19,24 +19,19 @@ namespace Prinerio.Storefront.Connector.Opti.Features
         private StorefrontKeyStorage GetStorage(string key)
         {
             // If more than one record holds the same key, the first one found is used.
-            var existingStorage =
-                _dynamicDataStore.Items<StorefrontKeyStorage>().FirstOrDefault(x => x.Key == key);
-
-            return existingStorage;
+            return _dynamicDataStore.Items<StorefrontKeyStorage>().FirstOrDefault(x => x.Key == key);
         }
 
         public string Get(string key)
         {
-            var foundStorage = GetStorage(key);
-            return foundStorage?.Value;
+            return GetStorage(key)?.Value;
         }
 
         public Dictionary<string, string> GetAll()
         {
             // ToDictionary throws if two records share a key, and also if any key is null.
-            var items = _dynamicDataStore.Items<StorefrontKeyStorage>()
+            return _dynamicDataStore.Items<StorefrontKeyStorage>()
                 .ToDictionary(storefrontKeyStorage => storefrontKeyStorage.Key, storefrontKeyStorage => storefrontKeyStorage.Value);
-            return items;
         }
 
         public void Set(string key, string value)
