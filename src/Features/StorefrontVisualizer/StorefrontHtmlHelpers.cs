@@ -23,21 +23,21 @@ namespace Prinerio.Storefront.Connector.Opti.Features.StorefrontVisualizer
         /// </summary>
         public static string ToBinarySizeString(this IHtmlHelper source, long value)
         {
-            double dblSByte = value;
+            double size = value;
 
             int i;
             // The loop stops at the last unit, so very large values stay in YB instead of indexing
             // past the array.
             for (i = 0; i < Sizes.Length - 1; i++)
             {
-                if (dblSByte < 1000)
+                if (size < 1000)
                     break;
-                dblSByte /= 1000;
+                size /= 1000;
             }
 
             return i == 0 
-                ? string.Format("{0:0} {1}", dblSByte, Sizes[i]) 
-                : string.Format("{0:0.00} {1}", dblSByte, Sizes[i]);
+                ? string.Format("{0:0} {1}", size, Sizes[i]) 
+                : string.Format("{0:0.00} {1}", size, Sizes[i]);
         }
 
         private static readonly string[] Sizes = { "B", "KB", "MB", "GB", "TB", "PB", "EB", "ZB", "YB" };

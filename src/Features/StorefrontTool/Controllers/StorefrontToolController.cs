@@ -14,9 +14,9 @@ namespace Prinerio.Storefront.Connector.Opti.Features.StorefrontTool.Controllers
     {
         private readonly IEnumerable<IStorefrontTool> _storefrontTools;
 
-        public StorefrontToolController(IEnumerable<IStorefrontTool> storefrontTool)
+        public StorefrontToolController(IEnumerable<IStorefrontTool> storefrontTools)
         {
-            _storefrontTools = storefrontTool;
+            _storefrontTools = storefrontTools;
         }
 
         [Route("[action]")]

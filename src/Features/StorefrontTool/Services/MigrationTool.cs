@@ -49,19 +49,19 @@ namespace Prinerio.Storefront.Connector.Opti.Features.StorefrontTool.Services
         /// </summary>
         public IEnumerable<Row> Rows()
         {
-            var resultList = _migrationEngine.GetAllMigrations().ToArray();
+            var migrations = _migrationEngine.GetAllMigrations().ToArray();
 
             var result = new List<Row>();
 
-            for (var i = 0; i < resultList.Length; i++)
+            for (var i = 0; i < migrations.Length; i++)
             {
-                var migration = resultList[i];
+                var migration = migrations[i];
                 // The first migration counts as having a migrated predecessor, so it can always be
                 // applied when pending.
-                var anyPreviousMigrated = i > 0 ? resultList[i - 1].Migrated : true;
+                var previousMigrated = i > 0 ? migrations[i - 1].Migrated : true;
                 // True when no later migration is applied, so only the last applied migration in
                 // the list can be reverted.
-                var anyNextNotMigrated = !resultList.Skip(i+1).Any(x => x.Migrated);
+                var noNextMigrated = !migrations.Skip(i+1).Any(x => x.Migrated);
                 var status = migration.MissingFromCode
                     ? "Missing from code"
                     :  migration.Migrated ? "Done" : "Waiting";
@@ -77,7 +77,7 @@ namespace Prinerio.Storefront.Connector.Opti.Features.StorefrontTool.Services
                         Id = new Guid("DE35FFB4-8ED5-4235-B0DF-0A06F512087A"),
                         Name = "Up",
                         Icon = "epi-cmsButton-Add",
-                        Enabled = !migration.Migrated && anyPreviousMigrated,
+                        Enabled = !migration.Migrated && previousMigrated,
                         Action = MigrateUp,
                         CustomData = migration.Id.ToString()
                     }),
@@ -86,7 +86,7 @@ namespace Prinerio.Storefront.Connector.Opti.Features.StorefrontTool.Services
                         Id = new Guid("1C040C0B-FACE-4FD8-AB2F-D71117CAE74B"),
                         Name = "Down",
                         Icon = "epi-cmsButton-warning",
-                        Enabled = migration.Migrated && anyNextNotMigrated,
+                        Enabled = migration.Migrated && noNextMigrated,
                         Action = MigrateDown,
                         CustomData = migration.Id.ToString()
                     })

@@ -23,14 +23,14 @@ namespace Prinerio.Storefront.Connector.Opti.Features.StorefrontVisualizer.Compo
         public IViewComponentResult Invoke()
         {
             // No search has run yet, so the summaries stay null and the page size defaults to 25.
-            var searchFormModel = new SearchViewModel
+            var searchViewModel = new SearchViewModel
             {
                 StagingTypes = GetStagingTypes(),
                 FormModel = new SearchFormModel { PagingSize = 25 },
                 DocumentSummaryViewModels = null
             };
 
-            return View("~/Features/StorefrontVisualizer/Views/Shared/Components/Search/Default.cshtml", searchFormModel);
+            return View("~/Features/StorefrontVisualizer/Views/Shared/Components/Search/Default.cshtml", searchViewModel);
         }
 
         /// <summary>
