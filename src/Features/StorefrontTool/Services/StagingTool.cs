@@ -6,11 +6,11 @@ using Prinerio.Storefront.Connector.Tooling;
 
 namespace Prinerio.Storefront.Connector.Opti.Features.StorefrontTool.Services
 {
+    /// <summary>
+    /// Tool tab that shows staging table counts and offers actions to clear those tables.
+    /// </summary>
     public partial class StagingTool : IStorefrontTool
     {
-        /// <summary>
-        /// Tool tab that shows staging table counts and offers actions to clear those tables.
-        /// </summary>
         readonly IStagingMigrationService _stagingMigrationService;
         readonly log4net.ILog _log;
 

@@ -10,7 +10,7 @@ namespace Prinerio.Storefront.Connector.Opti.Features.StorefrontVisualizer.Servi
     public class StagingVisualizerTool : IStorefrontTool
     {
         /// <summary>
-        /// The priority value is presumably used for ordering among the registered tools.
+        /// Orders the tabs of the tool page; the lowest priority comes first.
         /// </summary>
         public int Priority => 10;
 
