@@ -21,7 +21,7 @@ namespace Prinerio.Storefront.Connector.Opti.Catalog
         public CategoryMediaTransformer(
             ICategoryCodeResolver categoryCodeResolver,
             IContentIdentifierHasher contentIdentifierHasher,
-            Prinerio.Storefront.Connector.Catalog.IMediaStorage mediaStorage,
+            IMediaStorage mediaStorage,
             IMediaHierarchyService mediaHierarchyService,
             IPipelineSettings pipelineSettings,
             IEnumerable<IMediaDownloader> mediaDownloaders) : base(contentIdentifierHasher, mediaStorage, mediaHierarchyService, pipelineSettings, mediaDownloaders)
